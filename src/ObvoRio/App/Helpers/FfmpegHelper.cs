@@ -68,7 +68,7 @@ namespace ObvoRio.App.Helpers
                 {
                     Directory.Delete(tempPath, true);
                 }
-                ZipFile.ExtractToDirectory(tempFile, tempPath, true);
+                ZipFile.ExtractToDirectory(tempFile, tempPath);
                 Directory.Move(Path.Combine(tempPath, "ffmpeg-master-latest-win64-gpl"), outputFolder);
                 Directory.Delete(tempPath, true);
                 File.Delete(tempFile);

@@ -1,0 +1,6 @@
+namespace ObvoRio.App.Helpers
+{
+    public class FillScoreHelper
+    {
+    }
+}
