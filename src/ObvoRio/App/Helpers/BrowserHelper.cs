@@ -16,7 +16,7 @@ namespace ObvoRio.App.Helpers
         {
             get
             {
-                if (_js == null)
+                if (_js != driver)
                 {
                     _js = (IJavaScriptExecutor)driver;
                 }
