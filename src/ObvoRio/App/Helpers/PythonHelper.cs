@@ -15,7 +15,7 @@ namespace ObvoRio.App.Helpers
         // every later step runs it by its full path.
         private static string pythonCommand = "python";
         private const string whisperModelName = "small";
-        private string pythonScriptPath { get; set; } = Path.Combine(Application.StartupPath, "app_files", "whisper_stt.py");
+        private string pythonScriptPath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "app_files", "whisper_stt.py");
 
         public async Task<bool> CheckPythonCommandAsync()
         {
@@ -166,7 +166,7 @@ namespace ObvoRio.App.Helpers
                     StandardOutputEncoding = Encoding.UTF8,
                     CreateNoWindow = true
                 };
-                string ffmpegBin = Path.Combine(Application.StartupPath, "app_files", "ffmpeg", "bin");
+                string ffmpegBin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "app_files", "ffmpeg", "bin");
                 psi.EnvironmentVariables["PATH"] = ffmpegBin + Path.PathSeparator + psi.EnvironmentVariables["PATH"];
                 using (var process = Process.Start(psi))
                 {

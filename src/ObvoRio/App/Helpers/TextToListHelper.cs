@@ -66,9 +66,9 @@ namespace ObvoRio.App.Helpers
                 for (int y = 1; y <= 9; y++)
                 {
                     // Joins a spoken tens and units pair, for example "70 3" becomes "73". It only
-                    // matches when the digits stand directly next to each other with a single
-                    // space.
-                    stt.Replace($"{i} {y}", (i+y).ToString());
+                    // matches two whole numbers next to each other with a single space, so "40 90"
+                    // stays two numbers.
+                    stt = RegexReplace(stt, $@"\b{i} {y}\b", (i+y).ToString());
                 }
             }
             return stt;
