@@ -17,17 +17,9 @@ namespace ObvoRio.App.Helpers
         private const string whisperModelName = "small";
         private string pythonScriptPath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "app_files", "whisper_stt.py");
 
-        public async Task<bool> CheckPythonCommandAsync()
+        public Task<bool> CheckPythonCommandAsync()
         {
-            try
-            {
-                await RunPythonAsync("--version");
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return CanRunPythonAsync("--version");
         }
 
         public async Task DownloadAndInstallPythonAsync(ProgressBar progressBar, TextBox TxtDescription)
@@ -69,17 +61,9 @@ namespace ObvoRio.App.Helpers
             }
         }
 
-        public async Task<bool> CheckPythonPackagesAsync()
+        public Task<bool> CheckPythonPackagesAsync()
         {
-            try
-            {
-                await RunPythonAsync("-c \"import whisper\"");
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return CanRunPythonAsync("-c \"import whisper\"");
         }
 
         public async Task InstallPythonPackagesAsync(ProgressBar progressBar, TextBox TxtDescription)
@@ -147,6 +131,19 @@ namespace ObvoRio.App.Helpers
             finally
             {
                 frm.UseWaitCursor = false;
+            }
+        }
+
+        private static async Task<bool> CanRunPythonAsync(string arguments)
+        {
+            try
+            {
+                await RunPythonAsync(arguments);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
 
