@@ -33,7 +33,6 @@ namespace ObvoRio.App.Tests
 
                 var values = new[] { "g1", "g2", "g3", "g4" }.Select(id => driver.FindElement(By.Id(id)).GetAttribute("value")).ToArray();
                 BrowserHelper.driver = null;
-                driver.Quit();
                 return values;
             }
         }

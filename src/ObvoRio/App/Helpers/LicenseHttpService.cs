@@ -32,7 +32,6 @@ namespace ObvoRio.App.Helpers
         {
             try
             {
-                RemainingCount = 0;
                 if (!string.IsNullOrEmpty(TokenService.token))
                 {
                     _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", TokenService.token);

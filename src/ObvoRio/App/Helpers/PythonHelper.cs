@@ -72,7 +72,7 @@ namespace ObvoRio.App.Helpers
             {
                 progressBar.Value = 0;
                 TxtDescription.Text += Environment.NewLine + "3. Python paketleri kuruluyor.";
-                await RunPythonAsync("-m pip install --upgrade openai-whisper");
+                await RunPythonAsync("-m pip install openai-whisper");
                 progressBar.Value = 100;
             }
             catch (Exception ex)
