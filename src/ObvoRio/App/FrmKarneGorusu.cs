@@ -106,37 +106,44 @@ namespace ObvoRio.App
             else
             {
                 BtnStartStopScore.Enabled = false;
-                // active_element is a local that is only set in the start branch, so it is always
-                // null here. The text goes to whichever element has focus when recording stops.
-                if (active_element == null)
-                {
-                    active_element = BrowserHelper.driver.SwitchTo().ActiveElement();
-                }
-
+                // Whatever throws below, the button goes back to start mode, so the next click
+                // starts a new recording.
                 try
                 {
-                    audioRecorder.Stop(soundRecordingPath);
+                    // active_element is a local that is only set in the start branch, so it is always
+                    // null here. The text goes to whichever element has focus when recording stops.
+                    if (active_element == null)
+                    {
+                        active_element = BrowserHelper.driver.SwitchTo().ActiveElement();
+                    }
+
+                    try
+                    {
+                        audioRecorder.Stop(soundRecordingPath);
+                    }
+                    catch (Exception ex)
+                    {
+                        _eventLogHttpService.SendLogAsync("Ses durdurma hatası", ErrorType.Recording, AppName.Desktop, 6, 2, null, ex);
+                        throw;
+                    }
+
+                    var pythonHelper = new PythonHelper();
+                    string textToWrite = await pythonHelper.TranscribeSoundWithPython(this, soundRecordingPath, true);
+
+                    textToWrite = ClearText(textToWrite);
+
+                    // An empty transcription types nothing and is not counted against the licence.
+                    if (!string.IsNullOrEmpty(textToWrite))
+                    {
+                        active_element.SendKeys(textToWrite);
+                        await _licenseHttpService.CounterAsync(1);
+                    }
                 }
-                catch (Exception ex)
+                finally
                 {
-                    _eventLogHttpService.SendLogAsync("Ses durdurma hatası", ErrorType.Recording, AppName.Desktop, 6, 2, null, ex);
-                    throw;
+                    await setButtonsForStartProcess();
+                    BtnStartStopScore.Enabled = true;
                 }
-
-                var pythonHelper = new PythonHelper();
-                string textToWrite = await pythonHelper.TranscribeSoundWithPython(this, soundRecordingPath, true);
-
-                textToWrite = ClearText(textToWrite);
-
-                // An empty transcription types nothing and is not counted against the licence.
-                if (!string.IsNullOrEmpty(textToWrite))
-                {
-                    active_element.SendKeys(textToWrite);
-                    await _licenseHttpService.CounterAsync(1);
-                }
-
-                await setButtonsForStartProcess();
-                BtnStartStopScore.Enabled = true;
             }
         }
 
@@ -198,13 +205,13 @@ namespace ObvoRio.App
         {
 
             IWebElement active_element = BrowserHelper.driver.SwitchTo().ActiveElement();
-            if (active_element == null)
+            // With no text box focused the active element is the page body, which has no value.
+            string copiedText = active_element?.GetAttribute("value");
+            if (copiedText == null)
             {
                 MessageBox.Show(this, "Öğrenci görüşü algılanamadı. Öncelkle öğrencilere yazmak istediğiniz görüş metnini bulunduğu metin kutusunu tıklayın. Sonra tamam'a tıklayın.", "Hata!", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            string copiedText = active_element.GetAttribute("value");
-
             copiedText = ClearText(copiedText);
 
             // Keeps the text inside a single-line JavaScript string literal.
