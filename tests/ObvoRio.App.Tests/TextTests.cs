@@ -32,6 +32,7 @@ namespace ObvoRio.App.Tests
         [InlineData("mehmet yılmz", "mehmet yılmaz", 85)]
         [InlineData("ayşe", "ayşe kaya", 80)]
         [InlineData("kaya", "ayşe kaya", 80)]
+        [InlineData("kaya", "ayşe nur kaya", 80)]
         [InlineData("mehm", "mehmet", 75)]
         [InlineData("meh", "mehmet", 0)]
         [InlineData("zeynep", "mehmet", 0)]

@@ -58,9 +58,9 @@ namespace ObvoRio.App.Helpers
                 {
                     return 80;  // İlk kelime eşleşiyorsa, benzerlik %80 olarak dönülür
                 }
-                else if(rightStrs.Length>1 && checkStr1 == rightStrs[1])
+                else if(Array.IndexOf(rightStrs, checkStr1) > 0)
                 {
-                    return 80;  // İkinci kelime eşleşiyorsa, benzerlik %80 olarak dönülür
+                    return 80;  // Sonraki kelimelerden biri eşleşiyorsa, benzerlik %80 olarak dönülür
                 }
             }
 
