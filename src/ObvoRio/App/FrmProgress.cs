@@ -19,7 +19,7 @@ namespace ObvoRio.App
 
         /// <summary>
         /// The steps run in order: Python, ffmpeg, Python packages, then the model. Packages need
-        /// Python in place first. If any step throws, Close is never reached.
+        /// Python in place first. If any step throws, the steps after it are skipped.
         /// </summary>
         public async Task StartInstallition()
         {
@@ -55,11 +55,20 @@ namespace ObvoRio.App
 
         /// <summary>
         /// Installation starts only once the form is shown, so the progress controls are visible
-        /// while it runs.
+        /// while it runs. A failed step has been logged by its helper; it is shown and the form,
+        /// which has no close box, is closed.
         /// </summary>
         private async void FrmProgress_Shown(object sender, EventArgs e)
         {
-            await StartInstallition();
+            try
+            {
+                await StartInstallition();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, "Kurulum sırasında hata oluştu: " + ex.Message, "Hata!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Close();
+            }
         }
     }
 }
