@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -40,7 +41,7 @@ namespace ObvoRio.App.Helpers
         public static void ShowAlert(string text)
         {
             IJavaScriptExecutor js = (IJavaScriptExecutor)driver;
-            js.ExecuteScript(@"alert(""" + text.Replace("\"", "") + @""");");
+            js.ExecuteScript("alert(arguments[0]);", text.Replace("\"", ""));
         }
 
         public static bool IsElementPresent(string elementId)
@@ -60,7 +61,7 @@ namespace ObvoRio.App.Helpers
         {
             try
             {
-                string hrefToSearch = "app_files\\data\\liste.html";
+                string hrefToSearch = "app_files/data/liste.html";
 
                 if (driver != null && !IsDriverRunning())
                 {
@@ -79,7 +80,7 @@ namespace ObvoRio.App.Helpers
                     service.HideCommandPromptWindow = true;
 
                     ChromeOptions options = new ChromeOptions();
-                    options.AddArgument("user-data-dir=" + "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Google\\Chrome\\User Data");
+                    options.AddArgument("user-data-dir=" + Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Google", "Chrome", "User Data"));
                     options.AddArgument("profile-directory=Default");
                     driver = new ChromeDriver(service, options);
                 }
