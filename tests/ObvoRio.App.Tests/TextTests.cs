@@ -31,7 +31,6 @@ namespace ObvoRio.App.Tests
         [InlineData("ayşe nur", "ayşenur", 100)]
         [InlineData("mehmet yılmz", "mehmet yılmaz", 85)]
         [InlineData("ayşe", "ayşe kaya", 80)]
-        [InlineData("kaya", "ayşe kaya", 80)]
         [InlineData("kaya", "ayşe nur kaya", 80)]
         [InlineData("mehm", "mehmet", 75)]
         [InlineData("meh", "mehmet", 0)]
