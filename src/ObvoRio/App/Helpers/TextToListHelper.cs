@@ -91,12 +91,12 @@ namespace ObvoRio.App.Helpers
                 foreach (Match match in matches)
                 {
                     var fullName = match.Groups[1].Value;
-                    var score = int.Parse(match.Groups[2].Value);
+                    var firstScore = int.Parse(match.Groups[2].Value);
 
                     // İkinci sayı varsa onu, yoksa ilk sayıyı skor olarak kullan
-                    var bonus = match.Groups[3].Success ? int.Parse(match.Groups[3].Value) : score;
+                    var score = match.Groups[3].Success ? int.Parse(match.Groups[3].Value) : firstScore;
 
-                    result.Add(new PersonScore { FullName = fullName, Score = bonus });
+                    result.Add(new PersonScore { FullName = fullName, Score = score });
                 }
 
                 if (!result.Any())
