@@ -8,57 +8,57 @@ namespace ObvoRio.App.Helpers
         /// Returns a similarity of 100, 85, 80, 75 or 0 between a recognised name and a roster
         /// name. Any null input or input shorter than three characters scores 0.
         /// </summary>
-        public static byte CompareScore(this string checkStr2, string rightStr2)
+        public static byte CompareScore(this string checkStr, string rightStr)
         {
-            if (checkStr2 == null || rightStr2 == null)
+            if (checkStr == null || rightStr == null)
             {
                 return 0;
             }
 
-            if (checkStr2.Length < 3 || rightStr2.Length < 3)
+            if (checkStr.Length < 3 || rightStr.Length < 3)
             {
                 return 0;
             }
 
-            checkStr2 = checkStr2.ToLower();
-            rightStr2 = rightStr2.ToLower();
+            checkStr = checkStr.ToLower();
+            rightStr = rightStr.ToLower();
 
 
             // Spaces are removed, so "ayşe nur" and "ayşenur" count as an exact match.
-            var checkStr1 = checkStr2.Trim().Replace(" ", "").ToLower();
-            var rightStr1 = rightStr2.Trim().Replace(" ", "").ToLower();
+            var checkJoined = checkStr.Trim().Replace(" ", "").ToLower();
+            var rightJoined = rightStr.Trim().Replace(" ", "").ToLower();
 
-            if (checkStr1 == rightStr1)
+            if (checkJoined == rightJoined)
             {
                 return 100;
             }
 
-            int distance = ComputeLevenshteinDistance(checkStr1, rightStr1);
+            int distance = ComputeLevenshteinDistance(checkJoined, rightJoined);
 
             // Mesafe uzunluğa göre yeterince küçükse, benzerlik %85 olarak hesaplanır
-            if (checkStr1.Length > 10 && rightStr1.Length > 10 && distance <= 3)
+            if (checkJoined.Length > 10 && rightJoined.Length > 10 && distance <= 3)
             {
                 return 85;  
             }
-            else if (checkStr1.Length > 7 && rightStr1.Length > 7 && distance <= 2)
+            else if (checkJoined.Length > 7 && rightJoined.Length > 7 && distance <= 2)
             {
                 return 85;  
             }
-            else if (checkStr1.Length > 5 && rightStr1.Length > 5 && distance <= 1)
+            else if (checkJoined.Length > 5 && rightJoined.Length > 5 && distance <= 1)
             {
                 return 85;  
             }
-            else if (rightStr2.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Length > 1)
+            else if (rightStr.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Length > 1)
             {
-                var rightStrs = rightStr2.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                var rightStrs = rightStr.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 
                 // The recognised text without spaces must equal one whole word of the roster name.
                 // A single spoken first or last name therefore scores 80.
-                if (checkStr1 == rightStrs[0])
+                if (checkJoined == rightStrs[0])
                 {
                     return 80;  // İlk kelime eşleşiyorsa, benzerlik %80 olarak dönülür
                 }
-                else if(Array.IndexOf(rightStrs, checkStr1) > 0)
+                else if(Array.IndexOf(rightStrs, checkJoined) > 0)
                 {
                     return 80;  // Sonraki kelimelerden biri eşleşiyorsa, benzerlik %80 olarak dönülür
                 }
@@ -66,7 +66,7 @@ namespace ObvoRio.App.Helpers
 
             // The prefix rule needs at least 4 characters, so "meh" does not match "mehmet", while
             // "mehm" gives 75.
-            if (checkStr1.Length>=4 & rightStr1.StartsWith(checkStr1))
+            if (checkJoined.Length>=4 & rightJoined.StartsWith(checkJoined))
             {
                 return 75;  // Eğer buloduğumuz text daha en az 4 harfliyse ve liste içindeki isim o kelimeyle başlıyorsa %75 oranıyla getir
             }
