@@ -41,8 +41,7 @@ namespace ObvoRio.App
                 Thread.CurrentThread.CurrentUICulture = culture;
 
 
-                var staticValues = new StaticValues();
-                StaticValues.MotherboardSerialNumber = staticValues.GetMotherboardSerialNumber();
+                StaticValues.MotherboardSerialNumber = new StaticValues().GetMotherboardSerialNumber();
 
                 if (!CheckForUpdates())
                 {
@@ -71,11 +70,10 @@ namespace ObvoRio.App
                 string versionInfoUrl = homePage + "stable_app/last_version.json";
                 using (WebClient client = new WebClient())
                 {
-                    string latestVersion = client.DownloadString(versionInfoUrl).Trim();
-                    Version latestVersion2 = new Version(latestVersion);
-                    if (latestVersion2 > StaticValues.version)
+                    Version latestVersion = new Version(client.DownloadString(versionInfoUrl).Trim());
+                    if (latestVersion > StaticValues.version)
                     {
-                        MessageBox.Show($"Güncel versiyon bulundu.\nSahip olduğunuz versiyon:{StaticValues.version.ToString()}\nYeni versiyon:{latestVersion2.ToString()}\nBu uyarıyı kapattığınızda güncelleme kurulumu otomatik olarak çalıştırılacaktır.");
+                        MessageBox.Show($"Güncel versiyon bulundu.\nSahip olduğunuz versiyon:{StaticValues.version.ToString()}\nYeni versiyon:{latestVersion.ToString()}\nBu uyarıyı kapattığınızda güncelleme kurulumu otomatik olarak çalıştırılacaktır.");
                         string fileName = "ObvoRio.App.zip";
                         string updateUrl = homePage + "stable_app/" + fileName;
                         DownloadAndUpdate(updateUrl, fileName);
