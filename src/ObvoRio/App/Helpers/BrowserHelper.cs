@@ -40,7 +40,6 @@ namespace ObvoRio.App.Helpers
 
         public static void ShowAlert(string text)
         {
-            IJavaScriptExecutor js = (IJavaScriptExecutor)driver;
             js.ExecuteScript("alert(arguments[0]);", text.Replace("\"", ""));
         }
 
