@@ -8,7 +8,7 @@ namespace ObvoRio.App
     {
         private const string AuthorizationEndpoint = "https://auth.obvorio.com/connect/authorize";
         private const string ClientId = "desktop_client"; // IdentityServer config
-        private const string RedirectUri = "http://localhost:47815/"; // Burada loopback
+        internal const string RedirectUri = "http://localhost:47815/"; // Burada loopback
         private const string ResponseType = "code";
         private const string Scope = "openid profile email";
 

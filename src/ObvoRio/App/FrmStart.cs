@@ -46,7 +46,7 @@ namespace ObvoRio.App
             var listener = new HttpListener();
             try
             {
-                listener.Prefixes.Add("http://localhost:47815/");
+                listener.Prefixes.Add(AuthService.RedirectUri);
                 listener.Start();
                 authService.StartAuthorization();
 
